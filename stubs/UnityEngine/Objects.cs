@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         public int layer;
-        internal bool isLive = true;
         internal readonly List<Component> components = new List<Component>();
 
         public Transform transform { get; }
