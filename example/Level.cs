@@ -64,7 +64,7 @@ public static class Level
     public static void Build()
     {
         Scene();
-        GameObject camera = Make("Main Camera", 0, 1.5f);
+        GameObject camera = Make("Main Camera", 0, 0);
         camera.transform.localPosition = new Vector3(0, 1.5f, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
