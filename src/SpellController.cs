@@ -83,7 +83,7 @@ public class SpellController : MonoBehaviour
                 if(upgradeTime[i] <= 0)
                 {
                     AddMaxRuneCount(1);
-                    upgradeTime.RemoveAt(i);
+                    upgradeTime.RemoveAt(i--);
                 }
             }
         }

@@ -38,8 +38,8 @@ public class WizzardControlScript : MonoBehaviour {
 			}
 		}
 
-		// allow air control
-		GetComponent<Rigidbody>().AddForce(new Vector3(move * 100 / (1 + GetComponent<Rigidbody>().velocity.magnitude), 0, 0));
+		// allow air control; scaled so the frames of one physics step add up to one step's force
+		GetComponent<Rigidbody>().AddForce(new Vector3(move * 100 / (1 + GetComponent<Rigidbody>().velocity.magnitude), 0, 0) * Time.deltaTime / Time.fixedDeltaTime);
 
 		// give velocity info to animation
 		WizzardAnimScript.bOnGround = bGrounded;
