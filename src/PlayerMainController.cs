@@ -116,7 +116,7 @@ public class PlayerMainController : PlayerController
     public override void Kill()
     {
         summon.Kill();
-        GameObject obj = (GameObject)Instantiate(deathAnim);
+        GameObject obj = Instantiate(deathAnim);
         obj.transform.position = transform.position;
         Respawn();
     }

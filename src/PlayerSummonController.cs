@@ -184,7 +184,7 @@ public class PlayerSummonController : PlayerController
         // if the genie was out.
         if (gameObject.activeSelf)
         {
-            GameObject obj = (GameObject)Instantiate(deathAnimation);
+            GameObject obj = Instantiate(deathAnimation);
             obj.transform.position = transform.position;
         }
         player.GainFocus();

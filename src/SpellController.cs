@@ -134,7 +134,7 @@ public class SpellController : MonoBehaviour
                 }
             }
             summonEffect.runeColors = arr;
-            SummoningParticleController sys = (SummoningParticleController)Instantiate(summonEffect);
+            SummoningParticleController sys = Instantiate(summonEffect);
             sys.transform.position = summonSpawnLoc;
 
             summonTime = summonDuration;
@@ -281,7 +281,7 @@ public class SpellController : MonoBehaviour
         {
             // The pickup disappears at once; the slot arrives after upgradeDuration.
             Destroy(other.gameObject);
-            GameObject obj = (GameObject)Instantiate(playerMover.upgradeAnim);
+            GameObject obj = Instantiate(playerMover.upgradeAnim);
             // Parented to the wizard so the effect follows them.
             obj.transform.parent = playerMover.transform;
             obj.transform.position = playerMover.transform.position;

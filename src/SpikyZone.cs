@@ -26,25 +26,25 @@ public class SpikyZone : MonoBehaviour {
 		while (x <= this.transform.localScale.x / 2.0f) {
 			if (first) {
 				GameObject spike;
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(x, 0.0f, spikeSpacing);
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(-x, 0.0f, spikeSpacing);
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(x, 0.0f, -spikeSpacing);
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(-x, 0.0f, -spikeSpacing);
 			}
 			else {
 				GameObject spike;
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(x, 0.0f, 0.0f);
-				spike = (GameObject)Instantiate(sampleSpike);
+				spike = Instantiate(sampleSpike);
 				spike.transform.SetParent(this.transform, false);
 				spike.transform.position = sampleSpike.transform.position + new Vector3(-x, 0.0f, 0.0f);
 			}

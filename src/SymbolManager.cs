@@ -45,7 +45,7 @@ public class SymbolManager : MonoBehaviour
 
 		for (int i = curAmt; i < amt; i++)
 		{
-			runeSprites[i] = ((GameObject)Instantiate(rune)).GetComponent<Image>();
+			runeSprites[i] = Instantiate(rune).GetComponent<Image>();
 			runeSprites[i].transform.SetParent(transform, false);
 			runeSprites[i].rectTransform.localScale = Vector3.one;
 			runeSprites[i].rectTransform.anchoredPosition = new Vector3(GetOffset(i, amt), 0);
