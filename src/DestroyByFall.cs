@@ -27,8 +27,7 @@ public class DestroyByFall : MonoBehaviour
     {
         if(other.gameObject.tag == "Player")
         {
-            GameObject ply = other.gameObject;
-            ply.GetComponent<PlayerController>().Kill();
+            other.gameObject.GetComponent<PlayerController>().Kill();
         }
     }
 

@@ -21,10 +21,8 @@ public class GenieDeathParticleBurst : MonoBehaviour
         int count = ps.GetParticles(particles);
         for(int i = 0; i < count; i++)
         {
-            ParticleSystem.Particle temp = particles[i];
             // Adds gravityMult per second along -position.
-            temp.velocity = temp.velocity + temp.position.normalized * gravityMult * (-Time.deltaTime);
-            particles[i] = temp;
+            particles[i].velocity = particles[i].velocity + particles[i].position.normalized * gravityMult * (-Time.deltaTime);
         }
         ps.SetParticles(particles, count);
     }

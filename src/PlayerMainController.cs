@@ -62,10 +62,9 @@ public class PlayerMainController : PlayerController
             SetHorizontalVelocity(-moveSpeed);
         }
 
-        Vector2 velocity = rigidBody.velocity;
         // Facing changes only on nonzero horizontal velocity, so standing still keeps the last
         // direction.
-        if (velocity.x > 0)
+        if (rigidBody.velocity.x > 0)
         {
             facedir = 1;
         }

@@ -117,8 +117,7 @@ public class PlayerSummonController : PlayerController
             Jump(jumpSpeed);
         }
 
-        Vector2 velocity = rigidBody.velocity;
-        if (velocity.x > 0)
+        if (rigidBody.velocity.x > 0)
         {
             facedir = 1;
         }
