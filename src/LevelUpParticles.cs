@@ -44,14 +44,14 @@ public class LevelUpParticles : MonoBehaviour
 		transform.Rotate (new Vector3 (0, (180 + vertVel*10)*Time.deltaTime , 0));
 
 		// check distance, stop emission.
-		float distanceSqrd = 0;
+		float distance = 0;
 		foreach(var ps in particleXforms)
 		{
 			ps.localPosition = ps.localPosition*(1-1.4f*Time.deltaTime) + new Vector3(0,vertVel*Time.deltaTime,0);
 			// Only the last spark's distance is kept for the check.
-			distanceSqrd = ps.localPosition.magnitude;
+			distance = ps.localPosition.magnitude;
 		}
-		if (distanceSqrd < 0.3f && deathTimer < 0)
+		if (distance < 0.3f && deathTimer < 0)
 		{
 			foreach(var ps in GetComponentsInChildren<ParticleSystem>())
 				ps.enableEmission = false;

@@ -67,15 +67,15 @@ public class SummoningParticleController : MonoBehaviour
 		transform.Rotate (new Vector3 (0, 200 * Time.deltaTime, 0));
 
 		// check distance, cause explosion.
-		float distanceSqrd = 0;
+		float distance = 0;
 		foreach(var ps in particleXforms)
 		{
 			// Sparks start 2 units out and shrink by 0.9 of their length per second, so reaching
 			// 0.3 takes about 2.1 seconds.
 			ps.localPosition = ps.localPosition*(1-0.9f*Time.deltaTime);
-			distanceSqrd = ps.localPosition.magnitude;
+			distance = ps.localPosition.magnitude;
 		}
-		if (distanceSqrd < 0.3f && deathTimer < 0)
+		if (distance < 0.3f && deathTimer < 0)
 		{
 			// Emission is stopped before the burst and ring are created, so this loop does not
 			// catch them.
