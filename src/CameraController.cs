@@ -75,8 +75,8 @@ public class CameraController : MonoBehaviour
         targZoom = origZoom * zoomRatio;
     }
 
-    public static void SetFollowTarget(PlayerController nex)
+    public static void SetFollowTarget(PlayerController target)
     {
-        player = nex;
+        player = target;
     }
 }

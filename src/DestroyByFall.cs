@@ -31,8 +31,8 @@ public class DestroyByFall : MonoBehaviour
         }
     }
 
-    public static void SetFollowTarget(PlayerController nex)
+    public static void SetFollowTarget(PlayerController target)
     {
-        player = nex;
+        player = target;
     }
 }

@@ -33,10 +33,10 @@ public class PlayerSummonController : PlayerController
         public int[] commSequence;
         public bool activated;
 
-        public SpCommand(int a, int[] b)
+        public SpCommand(int length, int[] sequence)
         {
-            sequenceLength = a;
-            commSequence = b;
+            sequenceLength = length;
+            commSequence = sequence;
             activated = true;
         }
     }

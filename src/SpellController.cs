@@ -170,11 +170,11 @@ public class SpellController : MonoBehaviour
         // Tint is normalised by the most common rune. Two red, one green and one blue give (0.5,
         // 0.25, 0.25). baseMax is at least 1 because casting needs runeAmt > 0.
         float match = 1 / (float)baseMax;
-        Color a = new Color(0.5f * baseStats[3] * match, 0.5f * baseStats[1] * match, 0.5f * baseStats[2] * match);
-        genieMaterial.SetColor("_EmissionColor", a);
+        Color tint = new Color(0.5f * baseStats[3] * match, 0.5f * baseStats[1] * match, 0.5f * baseStats[2] * match);
+        genieMaterial.SetColor("_EmissionColor", tint);
         // The genie or its children must hold at least one Light; the first one found is tinted.
         Light lit = summonMover.GetComponentsInChildren<Light>()[0];
-        lit.color = a;
+        lit.color = tint;
 
         int count = summonMover.GetSpCommandAmt();
         for(int j = 0; j < count; j++)
